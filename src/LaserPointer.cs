@@ -426,13 +426,12 @@ public class LaserPointer : MonoBehaviour
 				// after it go back to the pool, and the beam regrows from here.
 				if (angled != tempScript.GetAngled() || stop != tempScript.GetFinalPiece() || blockDirection != tempScript.GetDirection())
 				{
-					// Each pass removes the last element while the count shrinks, so the list ends
-					// at length pieceCounter - 1.
-					for (int i = pieceCounter - 1; i < blockBounceDirection.Count; i++)
+					// Each pass removes the last element until the list is pieceCounter - 1 long.
+					while (blockBounceDirection.Count > pieceCounter - 1)
 					{
 						blockBounceDirection.RemoveAt(blockBounceDirection.Count - 1);
 					}
-					for (int i = pieceCounter - 1; i < laserBeam.Count; i++)
+					while (laserBeam.Count > pieceCounter - 1)
 					{
 						BackToPool(laserBeam[laserBeam.Count - 1]);
 					}
@@ -468,9 +467,8 @@ public class LaserPointer : MonoBehaviour
 		spawnCounter = 1;
 		if (laserBeam.Count > 0)
 		{
-			// Always returns index 0; since Count drops as i rises, only about half the segments
-			// are returned per call.
-			for (int i = 0; i < laserBeam.Count; i++)
+			// Always returns index 0 until every segment is back in the pool.
+			while (laserBeam.Count > 0)
 			{
 				BackToPool(laserBeam[0]);
 			}
