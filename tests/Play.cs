@@ -29,10 +29,12 @@ static class Play
 		return control;
 	}
 
-	/// <summary>Opens the main menu, then loads the given level from it, as the menu does.</summary>
-	public static Control LevelFromMenu(int level, params string[] rows)
+	/// <summary>Opens the main menu with a saved level, then loads the given level from it, as the
+	/// menu does.</summary>
+	public static Control LevelFromMenu(int level, int saved = 0, params string[] rows)
 	{
 		Scene(1);
+		if (saved > 0) PlayerPrefs.SetInt("CurrentLevel", saved);
 		Engine.Frame();
 		if (rows.Length > 0) Scenes.layouts[level] = rows;
 		Find<MenuHandler>("MenuHandler").control.GetComponent<Control>().LoadLevel(level);
@@ -40,6 +42,14 @@ static class Play
 		Control control = Find<Control>("Control");
 		for (int i = 0; i < 10 && !control.gameStarted; i++) Engine.Frame();
 		return control;
+	}
+
+	/// <summary>Fires right and runs until another scene loads.</summary>
+	public static void Win()
+	{
+		int level = Application.loadedLevel;
+		Input.Press("right");
+		for (int i = 0; i < 400 && Application.loadedLevel == level; i++) Engine.Frame();
 	}
 
 	public static T Find<T>(string tag) where T : class
