@@ -187,6 +187,7 @@ public static class Scenes
 		explosion.ballShardsOrange = Shards("orange");
 		explosion.sparkle = Art("sparkle");
 
+		Make("LevelNum", null, "LevelNum").AddComponent<Text>();
 		Transform manager = Make("TileManager").transform;
 		manager.gameObject.AddComponent<TileManager>();
 		for (int row = 0; row < rows.Length; row++)

@@ -6,7 +6,7 @@ public class BallTests
 {
 	static Explosion[] Shards(int type)
 	{
-		return GameObject.FindGameObjectsWithTag("Untagged").Select(g => g.GetComponent<Explosion>()).Where(e => e != null && e.explosionType == type).ToArray();
+		return Play.Untagged<Explosion>().Where(e => e.explosionType == type).ToArray();
 	}
 
 	[Fact]

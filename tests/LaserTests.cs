@@ -8,8 +8,7 @@ public class LaserTests
 	static LaserBeamBlock[] Beam()
 	{
 		Vector3 emitter = GameObject.FindGameObjectWithTag("Laser").transform.position;
-		return GameObject.FindGameObjectsWithTag("Untagged").Select(g => g.GetComponent<LaserBeamBlock>()).Where(b => b != null)
-			.OrderBy(b => Vector2.Distance(b.transform.position, emitter)).ToArray();
+		return Play.Untagged<LaserBeamBlock>().OrderBy(b => Vector2.Distance(b.transform.position, emitter)).ToArray();
 	}
 
 	static float[] Xs() { return Beam().Select(b => b.transform.position.x).ToArray(); }

@@ -11,10 +11,11 @@ static class Play
 {
 	public static readonly string[] TileTags = { "Flat", "Laser", "Angled", "Ball", "Portal", "TempTile", "LRBlock", "UDBlock" };
 
-	public static void Scene(int index)
+	public static void Scene(int index, int saved = 0)
 	{
 		Engine.Reset();
 		Scenes.Register();
+		if (saved > 0) PlayerPrefs.SetInt("CurrentLevel", saved);
 		Engine.Load(index);
 	}
 
@@ -33,8 +34,7 @@ static class Play
 	/// menu does.</summary>
 	public static Control LevelFromMenu(int level, int saved = 0, params string[] rows)
 	{
-		Scene(1);
-		if (saved > 0) PlayerPrefs.SetInt("CurrentLevel", saved);
+		Scene(1, saved);
 		Engine.Frame();
 		if (rows.Length > 0) Scenes.layouts[level] = rows;
 		Find<MenuHandler>("MenuHandler").control.GetComponent<Control>().LoadLevel(level);
@@ -60,6 +60,12 @@ static class Play
 	public static T[] All<T>(string tag) where T : class
 	{
 		return GameObject.FindGameObjectsWithTag(tag).Select(g => g.GetComponent<T>()).ToArray();
+	}
+
+	/// <summary>The components of a type on the active objects that have no tag.</summary>
+	public static T[] Untagged<T>() where T : class
+	{
+		return All<T>("Untagged").Where(c => c != null).ToArray();
 	}
 
 	public static int ActiveTiles()

@@ -18,11 +18,7 @@ public class PortalTests
 		for (int frame = 0; frame < 80; frame++)
 		{
 			Engine.Frame();
-			foreach (GameObject g in GameObject.FindGameObjectsWithTag("Untagged"))
-			{
-				Explosion e = g.GetComponent<Explosion>();
-				if (e != null && e.explosionType == 3) sparkles.Add(e);
-			}
+			sparkles.UnionWith(Play.Untagged<Explosion>().Where(e => e.explosionType == 3));
 		}
 		Assert.Equal(10, sparkles.Count);
 	}
