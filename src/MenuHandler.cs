@@ -385,6 +385,7 @@ public class MenuHandler : MonoBehaviour
 
 	public void CloseAd()
 	{
+		Time.timeScale = 1f;
 		GameObject control = GameObject.FindGameObjectWithTag("Control");
 		control.GetComponent<Control>().NextLevel();
 
