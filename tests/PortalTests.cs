@@ -24,18 +24,20 @@ public class PortalTests
 	}
 
 	[Fact]
-	public void ABallFillsAPortalOfItsColourAndClearsTheTempTileChainOfThatColour()
+	public void AThawedBallIsDrawnIntoAPortalOfItsColourAndClearsTheTempTileChainOfThatColour()
 	{
-		Control control = Play.Level("#>.g...G#", "#......xx", "#......y.");
+		Control control = Play.Level("#>....gG#", "#......xx", "#......y.");
 		Portal portal = Play.Find<Portal>("Portal");
-		Transform ball = GameObject.FindGameObjectWithTag("Ball").transform;
+		EnergyBall ball = Play.Find<EnergyBall>("Ball");
 		Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
 		Vector3 rest = camera.position;
 		Engine.Frame(20);
-		Assert.Equal(new Vector3(-7, 6, 0), ball.position);
+		Assert.Equal(new Vector3(-4, 6, 0), ball.transform.position);
 
 		Input.Press("right");
-		for (int i = 0; i < 200 && !portal.GetFilled(); i++) Engine.Frame();
+		for (int i = 0; i < 20 && ball.GetComponent<SpriteRenderer>().sprite != ball.unfrozen; i++) Engine.Frame();
+		Input.Press("space");
+		for (int i = 0; i < 20 && !portal.GetFilled(); i++) Engine.Frame();
 		Assert.True(portal.GetFilled());
 		Assert.Contains(Scenes.Sound("fillHole"), control.GetComponent<AudioSource>().played);
 		Engine.Frame();

@@ -9,12 +9,16 @@ public class ProgressTests
 	{
 		Control control = Play.LevelFromMenu(1);
 		LaserPointer laser = Play.Find<LaserPointer>("Laser");
+		Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
+		Vector3 rest = camera.position;
 		Input.Press("right");
 		for (int i = 0; i < 300 && !control.gameLocked; i++) Engine.Frame();
+		Engine.Frame();
+		Assert.NotEqual(rest, camera.position);
 		Assert.Contains(Scenes.Sound("victory"), control.GetComponent<AudioSource>().played);
 		Assert.All(GameObject.FindGameObjectsWithTag("Background"), b => Assert.Same(Scenes.Art("backgroundVictory"), b.GetComponent<SpriteRenderer>().sprite));
 		Assert.Equal(-1, laser.directionFiring);
-		Engine.Frame(64);
+		Engine.Frame(63);
 		Assert.Equal(2, Application.loadedLevel);
 		Engine.Frame();
 		Assert.Equal(3, Application.loadedLevel);
