@@ -74,7 +74,7 @@ public class LaserTests
 		for (int frame = 0; frame < 20; frame++)
 		{
 			Engine.Frame();
-			for (int i = 0; i < backgrounds.Length; i++) brightest[i] = Mathf.Max(brightest[i], backgrounds[i].GetComponent<SpriteRenderer>().color.a);
+			for (int i = 0; i < backgrounds.Length; i++) brightest[i] = System.Math.Max(brightest[i], backgrounds[i].GetComponent<SpriteRenderer>().color.a);
 		}
 		Assert.Equal(new[] { Scenes.Sound("laserFire") }, source.played);
 		Assert.All(brightest, a => Assert.Equal(1f, a));

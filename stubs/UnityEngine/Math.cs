@@ -131,7 +131,6 @@ namespace UnityEngine
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 	}
 

@@ -147,7 +147,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal bool awoken, started;
 
-		internal override bool IsDead { get { return destroyed || gameObject == null || gameObject.destroyed; } }
+		internal override bool IsDead { get { return destroyed || gameObject.destroyed; } }
 
 		public Transform transform { get { return gameObject.transform; } }
 
