@@ -25,9 +25,7 @@ static class Play
 		Scene(1);
 		Scenes.layouts[1] = rows;
 		Engine.Load(2);
-		Control control = Find<Control>("Control");
-		for (int i = 0; i < 10 && !control.gameStarted; i++) Engine.Frame();
-		return control;
+		return Started();
 	}
 
 	/// <summary>Opens the main menu with a saved level, then loads the given level from it, as the
@@ -39,6 +37,12 @@ static class Play
 		if (rows.Length > 0) Scenes.layouts[level] = rows;
 		Find<MenuHandler>("MenuHandler").control.GetComponent<Control>().LoadLevel(level);
 		Engine.Frame();
+		return Started();
+	}
+
+	/// <summary>Runs the loaded level until its game has started.</summary>
+	static Control Started()
+	{
 		Control control = Find<Control>("Control");
 		for (int i = 0; i < 10 && !control.gameStarted; i++) Engine.Frame();
 		return control;

@@ -15,19 +15,28 @@ namespace UnityEngine
 	{
 		internal virtual Vector2 Size { get { return new Vector2(1, 1); } }
 
-		/// <summary>True when this box and the area from min to max overlap; touching is not enough.</summary>
-		internal bool Overlaps(Vector2 min, Vector2 max)
+		/// <summary>The box's lower-left and upper-right corners.</summary>
+		void Corners(out Vector2 min, out Vector2 max)
 		{
 			Vector3 p = transform.position, s = transform.lossyScale;
 			float halfWidth = Size.x * Math.Abs(s.x) / 2, halfHeight = Size.y * Math.Abs(s.y) / 2;
-			return p.x - halfWidth < max.x && p.x + halfWidth > min.x && p.y - halfHeight < max.y && p.y + halfHeight > min.y;
+			min = new Vector2(p.x - halfWidth, p.y - halfHeight);
+			max = new Vector2(p.x + halfWidth, p.y + halfHeight);
+		}
+
+		/// <summary>True when this box and the area from min to max overlap; touching is not enough.</summary>
+		internal bool Overlaps(Vector2 min, Vector2 max)
+		{
+			Vector2 low, high;
+			Corners(out low, out high);
+			return low.x < max.x && high.x > min.x && low.y < max.y && high.y > min.y;
 		}
 
 		internal bool Overlaps(Collider2D other)
 		{
-			Vector3 p = other.transform.position, s = other.transform.lossyScale;
-			float halfWidth = other.Size.x * Math.Abs(s.x) / 2, halfHeight = other.Size.y * Math.Abs(s.y) / 2;
-			return Overlaps(new Vector2(p.x - halfWidth, p.y - halfHeight), new Vector2(p.x + halfWidth, p.y + halfHeight));
+			Vector2 min, max;
+			other.Corners(out min, out max);
+			return Overlaps(min, max);
 		}
 	}
 
