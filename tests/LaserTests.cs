@@ -103,4 +103,18 @@ public class LaserTests
 		Engine.Frame(40);
 		Assert.Equal(full, Xs());
 	}
+
+	[Fact]
+	public void ABeamCutBeforeABendBendsTheSameWayWhenItGrowsBack()
+	{
+		Play.Level("########", "#..U...#", "#......#", "#>...3.#", "#......#", "#......#", "########");
+		Input.Press("right");
+		Engine.Frame(12);
+		Vector3[] full = Beam().Select(b => b.transform.position).ToArray();
+		Assert.Equal(new Vector3(-5, 0.5f, 0), full.Last());
+		Engine.Frame(60);
+		Assert.True(Beam().Length < full.Length);
+		Engine.Frame(40);
+		Assert.Equal(full, Beam().Select(b => b.transform.position));
+	}
 }
