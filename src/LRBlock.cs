@@ -204,14 +204,19 @@ public class LRBlock : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Spreads the new direction to LRBlocks directly above and below; each callee is told to look
-	/// only further the same way, so the spread never comes back and loops.
+	/// Turns this block, and spreads the new direction to LRBlocks directly above and below; each
+	/// callee is told to look only further the same way, so the spread never comes back and loops.
 	/// </summary>
 	public void ComplexBlockHandler(bool goLeft, bool onlyUp, bool onlyDown){
 		Vector2 pos1;
 		Vector2 pos2;
 		if (!goLeft){
 			goingLeft = false;
+			// A block turned by the spread leads unless an LRBlock sits ahead of it.
+			pos1 = new Vector2(transform.position.x + 0.6f, transform.position.y - 0.4f);
+			pos2 = new Vector2(transform.position.x + 1.4f, transform.position.y + 0.4f);
+			leftmost = false;
+			rightmost = Physics2D.OverlapArea(pos1, pos2, blockLayer) == null || Physics2D.OverlapArea(pos1, pos2, blockLayer).tag != "LRBlock";
 			if (onlyDown){
 				pos1 = new Vector2(
 				transform.position.x + 0.4f, 
@@ -247,6 +252,10 @@ public class LRBlock : MonoBehaviour {
 		
 		else{
 			goingLeft = true;
+			pos1 = new Vector2(transform.position.x - 0.6f, transform.position.y - 0.4f);
+			pos2 = new Vector2(transform.position.x - 1.4f, transform.position.y + 0.4f);
+			leftmost = Physics2D.OverlapArea(pos1, pos2, blockLayer) == null || Physics2D.OverlapArea(pos1, pos2, blockLayer).tag != "LRBlock";
+			rightmost = false;
 			
 			if (onlyDown){
 				pos1 = new Vector2(

@@ -209,8 +209,9 @@ public class UDBlock : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Spreads a direction to horizontally adjacent UDBlocks. Each recursive call keeps only the
-	/// side it moves away from, so the spread runs outward and never returns to its source.
+	/// Turns this block, and spreads the direction to horizontally adjacent UDBlocks. Each recursive
+	/// call keeps only the side it moves away from, so the spread runs outward and never returns to
+	/// its source.
 	/// </summary>
 	public void ComplexBlockHandler (bool goDown, bool onlyRight, bool onlyLeft)
 	{
@@ -219,6 +220,11 @@ public class UDBlock : MonoBehaviour
 		if (!goDown)
 		{
 			goingDown = false;
+			// A block turned by the spread leads unless a UDBlock sits ahead of it.
+			point1 = new Vector2(transform.position.x - 0.4f, transform.position.y + 0.6f);
+			point2 = new Vector2(transform.position.x + 0.4f, transform.position.y + 1.4f);
+			downmost = false;
+			upmost = Physics2D.OverlapArea(point1, point2, blockLayer) == null || Physics2D.OverlapArea(point1, point2, blockLayer).tag != "UDBlock";
 			if (onlyLeft)
 			{
 				// Probe box one cell to the left (x-1.4 to x-0.6, height 0.8).
@@ -246,6 +252,10 @@ public class UDBlock : MonoBehaviour
 		else
 		{
 			goingDown = true;
+			point1 = new Vector2(transform.position.x - 0.4f, transform.position.y - 0.6f);
+			point2 = new Vector2(transform.position.x + 0.4f, transform.position.y - 1.4f);
+			downmost = Physics2D.OverlapArea(point1, point2, blockLayer) == null || Physics2D.OverlapArea(point1, point2, blockLayer).tag != "UDBlock";
+			upmost = false;
 			if (onlyLeft)
 			{
 				point1 = new Vector2(transform.position.x - 1.4f, transform.position.y + 0.4f);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,18 @@ public class BlockTests
 	}
 
 	[Fact]
+	public void AnLRBlockTurnedByTheOneBelowItStillTurnsAtItsOwnWall()
+	{
+		Play.Level("#....L.#..", "#.#..L...#");
+		Transform upper = Play.All<Transform>("LRBlock").First(block => block.position.y == 6);
+		for (int frame = 0; frame < 300; frame++)
+		{
+			Engine.Frame();
+			Assert.True(upper.position.x < -3.5f);
+		}
+	}
+
+	[Fact]
 	public void AUDBlockMovesDownTurnsAndComesBack()
 	{
 		Play.Level("#", ".", "U", ".", "#");
@@ -42,6 +55,18 @@ public class BlockTests
 		float turned = block.position.y;
 		Engine.Frame(10);
 		Play.Near(turned + 0.4f, block.position.y, 0.001f);
+	}
+
+	[Fact]
+	public void AUDBlockTurnedByTheOneBesideItStillTurnsAtItsOwnWall()
+	{
+		Play.Level(".#.", "...", "..#", ".UU", "...", ".#.", "...", "...", "..#");
+		Transform right = Play.All<Transform>("UDBlock").First(block => block.position.x == -8);
+		for (int frame = 0; frame < 300; frame++)
+		{
+			Engine.Frame();
+			Assert.True(right.position.y < 3.5f);
+		}
 	}
 
 	[Fact]
