@@ -79,9 +79,11 @@ public class Portal : MonoBehaviour
 					if (obj.gameObject.GetComponent<TempTile>().color == color)
 					{
 						// Marking a tile destroyed before recursing stops two tiles from clearing
-						// each other over and over.
-						if (!obj.gameObject.GetComponent<TempTile>().destroyed)
+						// each other over and over; a neighbour reached first through the chain
+						// is taken again at step 0.
+						if (!obj.gameObject.GetComponent<TempTile>().destroyed || obj.gameObject.GetComponent<TempTile>().pieceNumber > 0)
 						{
+							obj.gameObject.GetComponent<TempTile>().pieceNumber = 0;
 							obj.gameObject.GetComponent<TempTile>().destroyed = true;
 							obj.gameObject.GetComponent<TempTile>().DestroyChain();
 						}

@@ -54,7 +54,9 @@ public class TempTile : MonoBehaviour
 				{
 					if (obj.gameObject.GetComponent<TempTile>().color == color)
 					{
-						if (!obj.gameObject.GetComponent<TempTile>().destroyed)
+						// A tile already reached by a longer path is taken again, so each tile
+						// keeps its fewest steps from the portal.
+						if (!obj.gameObject.GetComponent<TempTile>().destroyed || pieceNumber + 1 < obj.gameObject.GetComponent<TempTile>().pieceNumber)
 						{
 							// The step count is set before the recursive call so it passes on to
 							// the tile's own neighbours.
