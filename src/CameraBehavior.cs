@@ -27,7 +27,7 @@ public class CameraBehavior : MonoBehaviour
     {
         ContinueShake();
 
-        if((shakeAmount == 0) && transform.position.x != originX || transform.position.y != originY)
+        if((shakeAmount == 0) && (transform.position.x != originX || transform.position.y != originY))
         {
             // Each fixed step closes 3 * deltaTime of the remaining gap, so at a 0.02 s step the
             // camera covers 6% of the gap.

@@ -92,8 +92,7 @@ public class Explosion : MonoBehaviour
 		// after that if still alive.
 		transform.localScale = new Vector3(2f,2f,1f);
 
-		// Fixed at 0.4 and never lowered, so the fade-in branch below always runs and the alpha
-		// only climbs.
+		// Fades in for the first 0.1 s of its 0.4 s, then fades out.
 		life = 0.4f;
 		
 		//Alpha set to 0
@@ -120,7 +119,7 @@ public class Explosion : MonoBehaviour
 			Color imageColor = GetComponent<SpriteRenderer>().color;
 			
 			//Fades in and out the sparkle effect
-			if (life > 0.3f){
+			if (destroyTime - Time.time > 0.3f){
 				imageColor.a += 0.1f;}
 			else
 				imageColor.a -= 0.01f;

@@ -80,7 +80,7 @@ public class FancyBackground : MonoBehaviour {
 		Invoke("Turn", 0.05f);
 		}
 		else{
-			transform.localRotation = new Quaternion(0f,0f,0f,0f);
+			transform.localRotation = Quaternion.identity;
 			timeKeeper += 2f;
 			Invoke("Turn2", 0.05f);
 			}}
@@ -101,7 +101,7 @@ public class FancyBackground : MonoBehaviour {
 		Invoke("Turn2", 0.05f);
 		}
 		else{
-			transform.localRotation = new Quaternion(0f,0f,0f,0f);
+			transform.localRotation = Quaternion.identity;
 			timeKeeper += 2f;
 			Invoke("Turn", 0.05f);
 			}}

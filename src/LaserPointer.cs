@@ -40,8 +40,8 @@ public class LaserPointer : MonoBehaviour
 	void Awake()
 	{
 		Vector3 offScreen = new Vector3(0, 0, 0);
-		// The pool holds 75 segments; CreateFromPool always takes laserBeamPool[0], so a beam
-		// longer than the pool has nothing left to take.
+		// The pool starts with 75 segments; CreateFromPool always takes laserBeamPool[0], and
+		// makes one more when the pool is empty.
 		for (int i = 0; i < 75; i++) 
 		{
 			GameObject g = (GameObject) Instantiate(laserBeamTemplate, offScreen, Quaternion.identity);
@@ -489,6 +489,10 @@ public class LaserPointer : MonoBehaviour
 
 	public GameObject CreateFromPool(float x, float y, float z, int pieceNumber, int blockDirection, bool finalPiece, bool angled, bool isFlipped)
 	{
+		if (laserBeamPool.Count == 0)
+		{
+			laserBeamPool.Add((GameObject) Instantiate(laserBeamTemplate, new Vector3(0, 0, 0), Quaternion.identity));
+		}
 		GameObject g = laserBeamPool[0];
 		LaserBeamBlock tempScript = g.GetComponent<LaserBeamBlock>();
 		
